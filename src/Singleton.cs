@@ -1,0 +1,13 @@
+public class Singleton<T> where T : new()
+{
+    protected static readonly T ms_Instance = new T();
+
+    public static T Instance
+    {
+        get { return ms_Instance; }
+    }
+
+    protected Singleton()
+    {
+    }
+}
