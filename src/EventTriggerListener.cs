@@ -1,0 +1,58 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// Pointer and select events of one object, handed to delegates; Get adds the listener when the
+/// object has none.
+/// </summary>
+public class EventTriggerListener : EventTrigger
+{
+    public delegate void VoidDelegate(GameObject go);
+
+    public VoidDelegate onClick;
+    public VoidDelegate onDown;
+    public VoidDelegate onUp;
+    public VoidDelegate onEnter;
+    public VoidDelegate onExit;
+    public VoidDelegate onSelect;
+
+    public static EventTriggerListener Get(GameObject go)
+    {
+        EventTriggerListener listener = go.GetComponent<EventTriggerListener>();
+        if (listener == null)
+        {
+            listener = go.AddComponent<EventTriggerListener>();
+        }
+        return listener;
+    }
+
+    public override void OnPointerClick(PointerEventData eventData)
+    {
+        if (onClick != null) onClick(gameObject);
+    }
+
+    public override void OnPointerDown(PointerEventData eventData)
+    {
+        if (onDown != null) onDown(gameObject);
+    }
+
+    public override void OnPointerUp(PointerEventData eventData)
+    {
+        if (onUp != null) onUp(gameObject);
+    }
+
+    public override void OnPointerEnter(PointerEventData eventData)
+    {
+        if (onEnter != null) onEnter(gameObject);
+    }
+
+    public override void OnPointerExit(PointerEventData eventData)
+    {
+        if (onExit != null) onExit(gameObject);
+    }
+
+    public override void OnSelect(BaseEventData eventData)
+    {
+        if (onSelect != null) onSelect(gameObject);
+    }
+}
