@@ -67,6 +67,11 @@ namespace UnityEngine
 
         public GameObject(string name) : this(name, false, false) { }
 
+        public GameObject(string name, params Type[] components) : this(name, components.Contains(typeof(RectTransform)), false)
+        {
+            foreach (Type t in components.Where(t => !typeof(Transform).IsAssignableFrom(t))) AddComponent(t);
+        }
+
         internal GameObject(string name, bool rect, bool asset)
         {
             this.name = name;
