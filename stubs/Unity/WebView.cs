@@ -89,7 +89,7 @@ namespace Vuplex.WebView
         public IWebView WebView { get; private set; }
 
         /// <summary>A new UI object holding a web view prefab.</summary>
-        public static new CanvasWebViewPrefab Instantiate()
+        public static CanvasWebViewPrefab Instantiate()
         {
             return new GameObject("CanvasWebViewPrefab", true, false).AddComponent<CanvasWebViewPrefab>();
         }
