@@ -65,6 +65,13 @@ public sealed class App : IDisposable
 
     public string Screen { get { return EngineHost.Show(); } }
 
+    /// <summary>The screen after the commands.</summary>
+    public string Shows(params string[] commands)
+    {
+        Do(commands);
+        return Screen;
+    }
+
     public bool Logged(string text) { return Log.Any(l => l.Contains(text)); }
 
     public bool Requested(string text) { return Server.Requests.Any(r => r.Contains(text)); }
