@@ -76,9 +76,9 @@ public class UIEnroll : UIBaseMgr
 
     private void InputEndEdit(string strContent)
     {
+        isCorrectNumber = false;
 
-        // Under 11 characters is rejected early; isCorrectNumber is never reset, so a later bad
-        // number still keeps the earlier valid account.
+        // Under 11 characters is rejected early; each edit clears the earlier check.
         if (strContent.Length < 11)
         {
             UIManager.m_instance.ShowBroadcast("您输入的手机号码有误");
@@ -125,7 +125,7 @@ public class UIEnroll : UIBaseMgr
     private void ClickBack(GameObject go)
     {
         // Without a stored user ID the screen just closes; otherwise it returns to the my page.
-        if (!PlayerPrefs.HasKey("YiQiWanBa_UserID"))
+        if (!PlayerPrefs.HasKey("MelraVik_UserID"))
         {
             UIManager.m_instance.HideEnroll();
         }

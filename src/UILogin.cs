@@ -95,7 +95,7 @@ public class UILogin : UIBaseMgr
     {
         GetGameObject(m_strInputAccount).GetComponent<InputField>().text = string.Empty;
 
-        if (PlayerPrefs.HasKey("YiQiWanBa_Account"))
+        if (PlayerPrefs.HasKey("MelraVik_Account"))
         {
             GetGameObject(m_strInputAccount).GetComponent<InputField>().text = PlayerPrefsManager.Account;
         }
@@ -121,7 +121,7 @@ public class UILogin : UIBaseMgr
 
     void ClickBack(GameObject go)
     {
-        if (!PlayerPrefs.HasKey("YiQiWanBa_UserID"))
+        if (!PlayerPrefs.HasKey("MelraVik_UserID"))
         {
             UIManager.m_instance.LoginBackToMain();
             return;
@@ -206,7 +206,7 @@ public class UILogin : UIBaseMgr
 
     void SetLog()
     {
-        if (PlayerPrefs.HasKey("YiQiWanBa_UserID"))
+        if (PlayerPrefs.HasKey("MelraVik_UserID"))
         {
             int iUserID = PlayerPrefsManager.UserID;
             HttpSession.GetSingleton().DailyLogin(iUserID, OnLogResult, Time.realtimeSinceStartup);

@@ -118,7 +118,7 @@ public class UIResetPsw : UIBaseMgr
         {
             Debug.Log("-----suc code:" + info.suc_code);
             UIManager.m_instance.ShowBroadcast("密码修改成功！");
-            if (PlayerPrefs.HasKey("YiQiWanBa_Password"))
+            if (PlayerPrefs.HasKey("MelraVik_Password"))
             {
                 PlayerPrefsManager.Password = m_strNewPass;
             }
