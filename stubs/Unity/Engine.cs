@@ -292,8 +292,7 @@ namespace UnityEngine
         internal static bool Call(MonoBehaviour mb, string name, object arg = null, bool hasArg = false)
         {
             hasArg |= arg != null;
-            MethodInfo m = Find(mb.GetType(), name, hasArg ? 1 : 0);
-            if (m == null && !hasArg) m = Find(mb.GetType(), name, 1);
+            MethodInfo m = Find(mb.GetType(), name, hasArg ? 1 : 0) ?? Find(mb.GetType(), name, hasArg ? 0 : 1);
             if (m == null) return false;
             object[] args = m.GetParameters().Length == 0 ? null : new[] { Convert(arg, m.GetParameters()[0].ParameterType) };
             Guard(() => m.Invoke(mb, args));
