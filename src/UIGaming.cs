@@ -102,6 +102,7 @@ public class UIGaming : UIBaseMgr
     void SetDefaultQuestionNum()
     {
         m_iCurrent = 0;
+        this.m_iDuration = 0;
         this.m_iTotal = 0;
         this.m_iRight = 0;
         this.m_iWrong = 0;

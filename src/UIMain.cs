@@ -374,9 +374,9 @@ public class UIMain : UIBaseMgr
 
     public void PlayRandomGame()
     {
-        // Random.Range with ints leaves out the upper bound and here starts at 1, so index 0 is
-        // never picked. An empty m_listFull makes the range invalid.
-        int index = UnityEngine.Random.Range(1, m_listFull.Count);
+        // Random.Range with ints leaves out the upper bound, so any index of the list can be
+        // picked. An empty m_listFull makes the range invalid.
+        int index = UnityEngine.Random.Range(0, m_listFull.Count);
         GameListInfo info = m_listFull[index];
 
         Debug.Log(index.ToString() + "  GameID:" + info.Game_ID.ToString());
@@ -497,11 +497,11 @@ public class UIMain : UIBaseMgr
     }
 
     /// <summary>
-    /// A manual quit reports the seconds counted so far. m_iDuration is not reset here, so the next
-    /// game continues from this value.
+    /// A manual quit reports the seconds counted so far; the next game counts from zero again.
     /// </summary>
     public void QuitGame() {
         EndWebGame(m_glInfo.Game_ID, m_iDuration);
+        m_iDuration = 0;
         CancelInvoke("GameTimeAdd");
     }
 
@@ -537,14 +537,13 @@ public class UIMain : UIBaseMgr
         var fromWeb = Functions.GetVersionList(info.version.Substring(1, index));
 
         bool sign = false;
-        // Returns true at the first part where the server number is higher. A lower earlier part
-        // does not stop the loop, so 2.0 against a local 1.5 still counts as newer. The server
+        // The first part that differs decides, so 1.0.5 against a local 1.1.0 is older. The server
         // list must have at least as many parts as the local one.
         for (int i = 0; i < localVersion.Count; i++)
         {
-            if (fromWeb[i] > localVersion[i])
+            if (fromWeb[i] != localVersion[i])
             {
-                sign = true;
+                sign = fromWeb[i] > localVersion[i];
                 break;
             }
         }

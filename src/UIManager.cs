@@ -312,13 +312,12 @@ public class UIManager : UIBaseMgr
         GetGameObject("UIRealName").SetActive(false);
     }
 
-    public void ShowRealSucceed(string name, string id)
+    public void ShowRealSucceed(string name, string id, string from)
     {
         GetGameObject("UIRealName").SetActive(false);
         GetGameObject("UIRealNameSucceed").SetActive(true);
-        // The success screen is always told to return to "UIMain", whatever screen opened the
-        // real-name check.
-        GetGameObject("UIRealNameSucceed").GetComponent<UIRealNameSucceed>().SetSucceedInfo(name, id, "UIMain");
+        // The success screen returns to the screen that opened the real-name check.
+        GetGameObject("UIRealNameSucceed").GetComponent<UIRealNameSucceed>().SetSucceedInfo(name, id, from);
     }
     
     public void RealSucceedBackToMain(string from)

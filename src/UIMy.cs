@@ -268,9 +268,9 @@ public class UIMy : UIBaseMgr
         bool sign = false;
         for (int i = 0; i < localVersion.Count; i++)
         {
-            if (fromWeb[i] > localVersion[i])
+            if (fromWeb[i] != localVersion[i])
             {
-                sign = true;
+                sign = fromWeb[i] > localVersion[i];
                 break;
             }
         }

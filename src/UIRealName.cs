@@ -87,7 +87,7 @@ public class UIRealName : UIBaseMgr
         if (info.result == "suc")
         {
             Debug.Log("-----suc code:" + info.suc_code);
-            UIManager.m_instance.ShowRealSucceed(m_strName, m_strID);
+            UIManager.m_instance.ShowRealSucceed(m_strName, m_strID, m_strFrom);
             Singleton<JsonMgr>.Instance.SetRealInfo(m_strName, m_strID);
         }
         else
