@@ -63,8 +63,6 @@ namespace UnityEngine
         [NonSerialized] internal bool m_persistent;
         [NonSerialized] Transform m_transform;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, false, false) { }
 
         public GameObject(string name, params Type[] components) : this(name, components.Contains(typeof(RectTransform)), false)
@@ -177,16 +175,12 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
 
-        public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
-
         public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
 
         public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
-
-        public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] internal Transform m_parent;
         [NonSerialized] internal readonly List<Transform> m_children = new List<Transform>();
@@ -194,10 +188,6 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
 
         public Transform parent { get { return m_parent; } set { SetParent(value); } }
-
-        public int childCount { get { return m_children.Count; } }
-
-        public Transform GetChild(int index) { return m_children[index]; }
 
         public void SetParent(Transform parent) { SetParent(parent, true); }
 
@@ -224,8 +214,6 @@ namespace UnityEngine
             }
             return t;
         }
-
-        public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
     }
 
     public class RectTransform : Transform
@@ -263,8 +251,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Loop.AddInvoke(this, methodName, time, repeatRate); }
 
         public void CancelInvoke(string methodName) { Loop.CancelInvoke(this, methodName); }
-
-        public void CancelInvoke() { Loop.CancelInvoke(this, null); }
 
         public static void print(object message) { Debug.Log(message); }
     }

@@ -139,7 +139,7 @@ namespace UnityEngine
 
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
-            s_invokes.RemoveAll(e => e.owner == owner && (method == null || e.method == method));
+            s_invokes.RemoveAll(e => e.owner == owner && e.method == method);
         }
 
         /// <summary>One frame: time, finished web requests, posted continuations, Start, Update,

@@ -43,12 +43,9 @@ namespace UnityEngine.Networking
         }
     }
 
-    public sealed class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequest webRequest { get; internal set; }
-    }
+    public sealed class UnityWebRequestAsyncOperation : AsyncOperation { }
 
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
         public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
 
@@ -62,7 +59,6 @@ namespace UnityEngine.Networking
 
         public Result result { get; internal set; }
         public string error { get; internal set; }
-        public long responseCode { get; internal set; }
         public bool isDone { get { return m_operation != null && m_operation.isDone; } }
         public float downloadProgress { get { return isDone ? 1f : 0f; } }
 
@@ -75,10 +71,9 @@ namespace UnityEngine.Networking
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            m_operation = new UnityWebRequestAsyncOperation { webRequest = this };
+            m_operation = new UnityWebRequestAsyncOperation();
             Net.Start(url, method, m_body, (status, body, err) =>
             {
-                responseCode = status;
                 if (err != null)
                 {
                     result = Result.ConnectionError;
@@ -98,8 +93,6 @@ namespace UnityEngine.Networking
             });
             return m_operation;
         }
-
-        public void Dispose() { }
     }
 
     /// <summary>The requests in flight; their answers are handed back on the loop.</summary>

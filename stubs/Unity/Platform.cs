@@ -103,8 +103,6 @@ namespace UnityEngine
 
         public static void Log(object message) { Application.Log(message == null ? "Null" : message.ToString(), "", LogType.Log); }
 
-        public static void LogWarning(object message) { Application.Log(message == null ? "Null" : message.ToString(), "", LogType.Warning); }
-
         public static void LogError(object message) { Application.Log(message == null ? "Null" : message.ToString(), "", LogType.Error); }
 
         public static void LogException(Exception e) { Application.Log(e.GetType().Name + ": " + e.Message, e.StackTrace ?? "", LogType.Exception); }
@@ -165,12 +163,10 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random s_random = new System.Random();
+        static readonly System.Random s_random = new System.Random();
 
         /// <summary>An int from min up to max, max left out.</summary>
         public static int Range(int min, int max) { return max <= min ? min : s_random.Next(min, max); }
-
-        public static void InitState(int seed) { s_random = new System.Random(seed); }
     }
 
     /// <summary>Kept in a file in Application.persistentDataPath, written on every change.</summary>

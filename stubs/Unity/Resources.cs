@@ -192,7 +192,7 @@ namespace UnityEngine
                 foreach (string call in value.Values<string>())
                 {
                     string[] parts = call.Split('.');
-                    e.m_persistent.Add(new PersistentCall { target = owner.GetComponent(FindType(parts[0])), method = parts[1] });
+                    e.m_persistent.Add(new PersistentCall { target = owner.gameObject.GetComponent(FindType(parts[0])), method = parts[1] });
                 }
                 return e;
             }
