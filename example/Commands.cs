@@ -1,6 +1,7 @@
 // The typed input the host passes to the app, one command a line:
 // click NAME | type NAME TEXT | drag NAME Y | send NAME METHOD [ARG] | wait SECONDS | show | pause | resume | quit
-// NAME is an active object's name; NAME#N is the Nth of that name.
+// NAME is an active object's name; NAME#N is the Nth of that name. A user's input is followed by a
+// second of the app running, the time a person takes before the next tap.
 using System;
 using System.Globalization;
 using System.IO;
@@ -18,12 +19,22 @@ public static class Commands
         {
             switch (words[0])
             {
-                case "click": EngineHost.Tap(words[1]); break;
-                case "type": EngineHost.Type(words[1], rest ?? ""); break;
-                case "drag": EngineHost.Drag(words[1], float.Parse(rest ?? "0", CultureInfo.InvariantCulture)); break;
+                case "click":
+                    EngineHost.Tap(words[1]);
+                    EngineHost.Run(1f);
+                    break;
+                case "type":
+                    EngineHost.Type(words[1], rest ?? "");
+                    EngineHost.Run(1f);
+                    break;
+                case "drag":
+                    EngineHost.Drag(words[1], float.Parse(rest ?? "0", CultureInfo.InvariantCulture));
+                    EngineHost.Run(1f);
+                    break;
                 case "send":
                     string[] call = (rest ?? "").Split(' ', 2);
                     EngineHost.Send(words[1], call[0], call.Length > 1 ? call[1] : "");
+                    EngineHost.Run(1f);
                     break;
                 case "wait": EngineHost.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
                 case "show": output.Write(EngineHost.Show()); break;

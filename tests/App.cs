@@ -51,15 +51,11 @@ public sealed class App : IDisposable
         return this;
     }
 
-    /// <summary>Runs each command, then a second of frames after any but wait.</summary>
+    /// <summary>Runs the example's commands.</summary>
     public string Do(params string[] commands)
     {
         StringWriter output = new StringWriter();
-        foreach (string line in commands)
-        {
-            Commands.Execute(line, output);
-            if (!line.StartsWith("wait")) EngineHost.Run(1f);
-        }
+        foreach (string line in commands) Commands.Execute(line, output);
         return output.ToString();
     }
 
