@@ -34,10 +34,15 @@ public sealed class App : IDisposable
         Application.logMessageReceived += m_onLog;
     }
 
-    /// <summary>A user kept on the phone from an earlier login.</summary>
-    public GameServer.User StoredUser(string name = "13800000001")
+    /// <summary>A user kept on the phone from an earlier login; real-named when asked.</summary>
+    public GameServer.User StoredUser(bool realNamed = false, string name = "13800000001")
     {
         GameServer.User user = Server.AddUser(name, "pw123", SystemInfo.deviceUniqueIdentifier);
+        if (realNamed)
+        {
+            user.CardName = "张三";
+            user.CardID = "11010519491231002X";
+        }
         PlayerPrefsManager.Account = name;
         PlayerPrefsManager.Password = "pw123";
         PlayerPrefsManager.UserID = user.Id;

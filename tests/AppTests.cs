@@ -46,8 +46,7 @@ public class AppTests
     {
         using (App app = new App())
         {
-            GameServer.User user = app.StoredUser();
-            user.CardID = "11010519491231002X";
+            GameServer.User user = app.StoredUser(true);
             user.Coins = 0;
             string screen = app.Start().Shows("click GameItem_Btn_Play#2");
             Assert.Contains("UIHint_TextGame \"你可以通过《思维王者》游戏，在游戏中进行闯关\"", screen);
@@ -115,8 +114,7 @@ public class AppTests
     {
         using (App app = new App())
         {
-            GameServer.User user = app.StoredUser();
-            user.CardID = "11010519491231002X";
+            GameServer.User user = app.StoredUser(true);
             app.Server.Seed.Games.RemoveAll(g => g.Game_ID != 2);
             string screen = app.Start().Shows("click BottomTab_H5");
             Assert.True(app.Requested("do=game&GameID=2&UserID=" + user.Id));
@@ -130,8 +128,7 @@ public class AppTests
     {
         using (App app = new App())
         {
-            GameServer.User user = app.StoredUser();
-            user.CardID = "11010519491231002X";
+            GameServer.User user = app.StoredUser(true);
             user.Grade = 8;
             user.Vip = true;
             app.Start().Do("click GameItem_Btn_Play#2", "wait 5", "click UIStart_Back", "click GameItem_Btn_Play#2", "click UIStart_Back");

@@ -5,9 +5,7 @@ public class EndTests
     static App Played(int item)
     {
         App app = new App();
-        GameServer.User user = app.StoredUser();
-        user.CardName = "张三";
-        user.CardID = "11010519491231002X";
+        GameServer.User user = app.StoredUser(true);
         app.Start().Do("click GameItem_Btn_Play#" + item, "wait 602");
         Assert.True(app.Requested("event=endgame&GameID=" + (item == 2 ? 2 : 3) + "&UserID=" + user.Id + "&Duration=600"));
         return app;

@@ -50,9 +50,7 @@ public class MyPagesTests
     {
         using (App app = new App())
         {
-            GameServer.User user = app.StoredUser();
-            user.CardName = "张三";
-            user.CardID = "11010519491231002X";
+            GameServer.User user = app.StoredUser(true);
             string screen = app.Start().Shows("click BottomTab_My", "click ItemRealBtn");
             Assert.Contains("UIRealNameS_Name \"张三\"", screen);
             Assert.Contains("UIRealNameS_ID \"110105194912******\"", screen);

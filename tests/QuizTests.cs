@@ -7,9 +7,7 @@ public class QuizTests
 {
     static GameServer.User Player(App app, int grade, bool vip)
     {
-        GameServer.User user = app.StoredUser();
-        user.CardName = "张三";
-        user.CardID = "11010519491231002X";
+        GameServer.User user = app.StoredUser(true);
         user.Stage = 2;
         user.Grade = grade;
         user.Vip = vip;

@@ -4,14 +4,6 @@ using Xunit;
 
 public class WebGameTests
 {
-    static GameServer.User Player(App app)
-    {
-        GameServer.User user = app.StoredUser();
-        user.CardName = "张三";
-        user.CardID = "11010519491231002X";
-        return user;
-    }
-
     [Fact]
     public void CategoryTabLoadsItsGamesAndTakesTheHighlight()
     {
@@ -46,7 +38,7 @@ public class WebGameTests
     {
         using (App app = new App())
         {
-            GameServer.User user = Player(app);
+            GameServer.User user = app.StoredUser(true);
             app.Start().Do("click GameItem_Btn_Play#2");
             Assert.Contains("已扣除200个玩币", app.Screen);
             Assert.Equal(800, user.Coins);
@@ -72,7 +64,7 @@ public class WebGameTests
         {
             if (code != 101)
             {
-                GameServer.User user = Player(app);
+                GameServer.User user = app.StoredUser(true);
                 if (code == 102) user.CardID = null;
                 if (code == 103) user.Coins = 150;
                 if (code == 104) user.GameBlocked = true;
@@ -88,7 +80,7 @@ public class WebGameTests
     {
         using (App app = new App())
         {
-            Player(app);
+            app.StoredUser(true);
             app.Start().Do("click GameItem_Btn_Play#3");
             Assert.True(UnityEngine.Screen.width > UnityEngine.Screen.height);
             app.Do("wait 2");

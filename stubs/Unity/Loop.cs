@@ -120,6 +120,7 @@ namespace UnityEngine
             s_coroutines.Remove(co);
         }
 
+        /// <summary>Stops the coroutines whose owner is destroyed or, unless detached, inactive.</summary>
         internal static void StopInactiveCoroutines()
         {
             foreach (Coroutine co in s_coroutines.ToArray())
@@ -184,14 +185,10 @@ namespace UnityEngine
                 Messages.Call(e.owner, e.method);
             }
 
+            StopInactiveCoroutines();
             foreach (Coroutine co in s_coroutines.ToArray())
             {
                 if (co.m_done) continue;
-                if (!co.m_owner || (!co.m_detached && !co.m_owner.gameObject.activeInHierarchy))
-                {
-                    s_coroutines.Remove(co);
-                    continue;
-                }
                 bool ready = false;
                 Messages.Guard(() => ready = co.m_ready());
                 if (ready) Advance(co);
