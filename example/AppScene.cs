@@ -19,7 +19,8 @@ public static class AppScene
     }
 
     /// <summary>The scene's root object with Main, SoundMgr and UmengAndroidLifeCycleCallBack, and
-    /// the two canvases under it, on a portrait phone screen.</summary>
+    /// the two canvases under it, on a portrait phone screen. The vertical canvas also holds the
+    /// WeChat test object, Test, with its two texts.</summary>
     public static GameObject Build(string serverUrl)
     {
         PointAt(serverUrl);
@@ -33,10 +34,22 @@ public static class AppScene
         scaler.matchWidthOrHeight = 0f;
         GameObject horizontal = new GameObject("UICanvasHorizontal", typeof(RectTransform), typeof(Canvas));
         horizontal.transform.SetParent(root.transform, false);
+        GameObject test = new GameObject("Test", typeof(RectTransform));
+        test.transform.SetParent(vertical.transform, false);
+        Test wechat = test.AddComponent<Test>();
+        wechat.ui = AddText(test, "ui");
+        wechat.ui2 = AddText(test, "ui2");
 
         root.AddComponent<Main>();
         root.AddComponent<SoundMgr>();
         root.AddComponent<UmengAndroidLifeCycleCallBack>();
         return root;
+    }
+
+    static Text AddText(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name, typeof(RectTransform));
+        go.transform.SetParent(parent.transform, false);
+        return go.AddComponent<Text>();
     }
 }

@@ -28,6 +28,7 @@ public static class Program
         reader.Start();
 
         AppScene.Build(server);
+        EngineHost.Run(1f);
         while (true)
         {
             if (input.TryTake(out string line))

@@ -1,9 +1,35 @@
+using System;
+using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 public class AppTests
 {
+    [Fact]
+    public void ExampleRunsTheFirstSecondBeforeTheFirstCommand()
+    {
+        using (App app = new App())
+        {
+            TextReader stdin = Console.In;
+            TextWriter stdout = Console.Out;
+            StringWriter output = new StringWriter();
+            try
+            {
+                Console.SetIn(new StringReader("click BottomTab_My\nshow\n"));
+                Console.SetOut(output);
+                Program.Main(new[] { app.Server.Url, EngineHost.PersistentDataPath });
+            }
+            finally
+            {
+                Console.SetIn(stdin);
+                Console.SetOut(stdout);
+            }
+            Assert.DoesNotContain("No active object", output.ToString());
+            Assert.Contains("UIMy_Login", output.ToString());
+        }
+    }
+
     [Fact]
     public void ForceUpdatePromptDownloadsAndOpensTheChannelsAddress()
     {
@@ -94,18 +120,10 @@ public class AppTests
     {
         using (App app = new App())
         {
-            GameObject go = new GameObject("Test");
-            Test test = go.AddComponent<Test>();
-            test.ui = new GameObject("ui").AddComponent<Text>();
-            test.ui2 = new GameObject("ui2").AddComponent<Text>();
-            EngineHost.Send("Test", "Init", "");
-            EngineHost.Send("Test", "CheckWX", "");
-            EngineHost.Send("Test", "WXPay", "");
-            EngineHost.Send("Test", "WXCallback", "0");
-            Assert.Equal("False", test.ui.text);
+            string screen = app.Start().Shows("send Test Init", "send Test CheckWX", "send Test WXPay", "send Test WXCallback 0");
             Assert.True(app.Logged("[native] currentActivity.WeChatPayReq(YOUR_WECHAT_APP_ID, , , com.elrator.casualgame, , , , Test, WXCallback)"));
             Assert.True(app.Logged("WXCallback"));
-            Assert.Equal("0", test.ui2.text);
+            Assert.Contains("Test\n    ui \"False\"\n    ui2 \"0\"\n", screen);
         }
     }
 
