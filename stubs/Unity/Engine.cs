@@ -358,7 +358,9 @@ namespace UnityEngine
 
         internal static void ActivationChanged(GameObject go, bool active)
         {
-            foreach (GameObject g in Walk(go, false).ToArray())
+            // The object itself, whose own flag has just turned off when it is deactivated, and
+            // the active objects below it.
+            foreach (GameObject g in go.transform.m_children.SelectMany(c => Walk(c.gameObject, false)).Prepend(go).ToArray())
             {
                 foreach (MonoBehaviour mb in g.m_components.OfType<MonoBehaviour>().ToArray())
                 {
