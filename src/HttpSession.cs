@@ -27,33 +27,37 @@ public class HttpSession : MonoBehaviour
     public void Login(string UserName, string Password, DelegateResult execute, object arg)
     {
         Debug.Log(SystemInfo.deviceUniqueIdentifier);
-        string psw = "&UserName=" + UserName;
-        string pwd = "&Password=" + Password;
+        // User name and password go in the POST body, escaped by the form, and never in the URL.
+        WWWForm form = new WWWForm();
+        form.AddField("UserName", UserName);
+        form.AddField("Password", Password);
         string dev = "&Device_ID=" + SystemInfo.deviceUniqueIdentifier;
-        string url = HttpServerURL.HttpURL + "api.php?do=user&event=login" + psw + pwd+ dev;
-        StartCoroutine(OnGet(url, execute, arg));    
+        string url = HttpServerURL.HttpURL + "api.php?do=user&event=login" + dev;
+        StartCoroutine(OnPost(url, execute, form, arg));    
     }
     //注册
     public void Enroll(string UserName, string Password, string inviteCode,string appid,DelegateResult execute, object arg)
     {
-        string psw = "&UserName=" + UserName;
-        string pwd = "&Password=" + Password;
+        WWWForm form = new WWWForm();
+        form.AddField("UserName", UserName);
+        form.AddField("Password", Password);
+        form.AddField("InviteCode", inviteCode);
         string dev = "&Device_ID=" + SystemInfo.deviceUniqueIdentifier;
-        string invite = "&InviteCode=" + inviteCode;
         string app = "&AppID=" + appid;
-        string url = HttpServerURL.HttpURL + "api.php?do=user&event=add" + psw + pwd+ invite +dev+app;
-        Debug.Log(HttpServerURL.HttpURL + "api.php?do=user&event=add" + psw + invite + dev + app);
-        StartCoroutine(OnGet(url, execute, arg));
+        string url = HttpServerURL.HttpURL + "api.php?do=user&event=add" + dev+app;
+        Debug.Log(url);
+        StartCoroutine(OnPost(url, execute, form, arg));
     }
     //修改密码
     public void ResetPassword(string UserName, string Password, string NewPsw, DelegateResult execute, object arg)
     {
 
-        string psw = "&UserName=" + UserName;
-        string pwd = "&Password=" + Password;
-        string newpwd = "&NewPassword=" + NewPsw;
-        string url = HttpServerURL.HttpURL + "api.php?do=user&event=modify" + psw + pwd+ newpwd;
-        StartCoroutine(OnGet(url, execute, arg));
+        WWWForm form = new WWWForm();
+        form.AddField("UserName", UserName);
+        form.AddField("Password", Password);
+        form.AddField("NewPassword", NewPsw);
+        string url = HttpServerURL.HttpURL + "api.php?do=user&event=modify";
+        StartCoroutine(OnPost(url, execute, form, arg));
     }
     //选择用户身份
     public void SelectGrade(int userid,int stage,int grade, DelegateResult execute, object arg)

@@ -30,9 +30,11 @@ public class AccountTests
         using (App app = new App())
         {
             app.Start().Do("send UIMain GetChannelName huawei", "click BottomTab_My", "click UIMy_Login", "click UILogin_Btn_Enroll",
-                "click UIEnroll_Check", "type UIEnroll_Input_Phone 13912345678", "type UIEnroll_Input_Psw pw", "type UIEnroll_Input_Invite 10001");
+                "click UIEnroll_Check", "type UIEnroll_Input_Phone 13912345678", "type UIEnroll_Input_Psw p&w+1#2", "type UIEnroll_Input_Invite 10001");
             Assert.Contains("注册成功！", app.Shows("click UIEnroll_Button"));
             GameServer.User user = app.Server.FindUser("13912345678");
+            Assert.Equal("p&w+1#2", user.Password);
+            Assert.False(app.Requested("Password"));
             Assert.Equal("huawei", user.AppID);
             Assert.Equal("10001", user.InviteCode);
             Assert.Equal(user.Id, PlayerPrefsManager.UserID);
@@ -58,7 +60,7 @@ public class AccountTests
     {
         using (App app = new App())
         {
-            GameServer.User user = app.Server.AddUser("13900000002", "pw", "a");
+            GameServer.User user = app.Server.AddUser("13900000002", "p&w+1#2", "a");
             GameServer.User busy = app.Server.AddUser("13900000003", "pw", "b");
             busy.Devices.Add("c");
             busy.Devices.Add("d");
@@ -69,7 +71,8 @@ public class AccountTests
             Assert.Contains("查找不到用户", app.Shows("type UILogin_Input_Psw pw", "click UILogin_Button"));
             Assert.Contains("此账号登录设备超过3台", app.Shows("type UILogin_Input_Account 13900000003", "click UILogin_Button"));
             Assert.Contains("密码不正确", app.Shows("type UILogin_Input_Account 13900000002", "type UILogin_Input_Psw bad", "click UILogin_Button"));
-            Assert.Contains("登录成功！", app.Shows("type UILogin_Input_Psw pw", "click UILogin_Button"));
+            Assert.Contains("登录成功！", app.Shows("type UILogin_Input_Psw p&w+1#2", "click UILogin_Button"));
+            Assert.False(app.Requested("Password"));
             Assert.Contains("UIMy_Account \"13900000002\"", app.Screen);
             Assert.Equal(user.Id, PlayerPrefsManager.UserID);
             Assert.True(app.Requested("event=index&UserID=" + user.Id));
@@ -106,13 +109,13 @@ public class AccountTests
             Assert.Contains("请输入密码", app.Shows("type UIResetPsw_Input_Phone 13800000009", "click UIResetPsw_Button"));
             Assert.Contains("请输入新密码", app.Shows("type UIResetPsw_Input_Psw pw123", "click UIResetPsw_Button"));
             Assert.Contains("旧密码和新密码不能相同", app.Shows("type UIResetPsw_Input_Again pw123", "click UIResetPsw_Button"));
-            Assert.Contains("查找不到用户", app.Shows("type UIResetPsw_Input_Again new456", "click UIResetPsw_Button"));
+            Assert.Contains("查找不到用户", app.Shows("type UIResetPsw_Input_Again new#456", "click UIResetPsw_Button"));
             Assert.Contains("您输入的手机号码有误", app.Shows("type UIResetPsw_Input_Phone 1380000000x", "click UIResetPsw_Button"));
             Assert.Contains("旧密码不正确", app.Shows("type UIResetPsw_Input_Phone " + user.Name, "type UIResetPsw_Input_Psw bad", "click UIResetPsw_Button"));
             PlayerPrefsManager.Password = "pw123";
             Assert.Contains("密码修改成功！", app.Shows("type UIResetPsw_Input_Psw pw123", "click UIResetPsw_Button"));
-            Assert.Equal("new456", user.Password);
-            Assert.Equal("new456", PlayerPrefsManager.Password);
+            Assert.Equal("new#456", user.Password);
+            Assert.Equal("new#456", PlayerPrefsManager.Password);
             Assert.Contains("UILogin_Button", app.Screen);
             Assert.DoesNotContain("UIResetPsw", app.Screen);
         }

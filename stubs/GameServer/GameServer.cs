@@ -170,6 +170,9 @@ namespace GameServer
         {
             string path = context.Request.Url.AbsolutePath.TrimStart('/');
             NameValueCollection q = HttpUtility.ParseQueryString(context.Request.Url.Query);
+            // A POST's form fields (the account calls) are read as the query's are.
+            string form = context.Request.HasEntityBody ? new StreamReader(context.Request.InputStream).ReadToEnd() : "";
+            q.Add(HttpUtility.ParseQueryString(form));
             string type = "application/json; charset=utf-8";
             byte[] body;
             int status = 200;
