@@ -1,4 +1,5 @@
 using System;
+using Newtonsoft.Json;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -24,13 +25,16 @@ public class EventRecord
 // 玩家数据存储
 public class UserInfoRecord
 {
-    // 游戏账号
+    // 游戏账号；密码、真实姓名和身份证只留在内存，不写入存档文件
     public string m_strName;
-    public string m_strPsw;
+    [JsonIgnore]
+    public string m_strPsw = string.Empty;
     public int m_iUser;
     // 玩家信息
-    public string m_strRealName;
-    public string m_strRealID;
+    [JsonIgnore]
+    public string m_strRealName = string.Empty;
+    [JsonIgnore]
+    public string m_strRealID = string.Empty;
     // 玩家能力值
     public int m_iStage;
     public int m_iGrade;

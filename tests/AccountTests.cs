@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -73,6 +74,7 @@ public class AccountTests
             Assert.Contains("密码不正确", app.Shows("type UILogin_Input_Account 13900000002", "type UILogin_Input_Psw bad", "click UILogin_Button"));
             Assert.Contains("登录成功！", app.Shows("type UILogin_Input_Psw p&w+1#2", "click UILogin_Button"));
             Assert.False(app.Requested("Password"));
+            Assert.DoesNotContain("p&w+1#2", File.ReadAllText(Path.Combine(EngineHost.PersistentDataPath, "UserRecord.json")));
             Assert.Contains("UIMy_Account \"13900000002\"", app.Screen);
             Assert.Equal(user.Id, PlayerPrefsManager.UserID);
             Assert.True(app.Requested("event=index&UserID=" + user.Id));

@@ -1,3 +1,5 @@
+using System.IO;
+using UnityEngine;
 using Xunit;
 
 public class MyPagesTests
@@ -76,6 +78,7 @@ public class MyPagesTests
             user.CardFails = false;
             string screen = app.Shows("click UIRealName_Button");
             Assert.Equal("11010519491231002x", user.CardID);
+            Assert.DoesNotContain("11010519491231002x", File.ReadAllText(Path.Combine(EngineHost.PersistentDataPath, "UserRecord.json")));
             Assert.Contains("UIRealNameS_ID \"110105194912******\"", screen);
             screen = app.Shows("click UIRealNameS_Btn_Back");
             Assert.Contains("UIMy_Top", screen);
