@@ -77,8 +77,10 @@ public class UIEnroll : UIBaseMgr
     private void InputEndEdit(string strContent)
     {
         isCorrectNumber = false;
+        m_strAccount = strContent;
 
-        // Under 11 characters is rejected early; each edit clears the earlier check.
+        // Under 11 characters is rejected early; each edit replaces the number and clears the
+        // earlier check.
         if (strContent.Length < 11)
         {
             UIManager.m_instance.ShowBroadcast("您输入的手机号码有误");
@@ -88,7 +90,6 @@ public class UIEnroll : UIBaseMgr
         if (Functions.IsMobilePhone(strContent))
         {
             isCorrectNumber = true;
-            m_strAccount = strContent;
         }
         else
         {
@@ -255,6 +256,10 @@ public class UIEnroll : UIBaseMgr
 
     private void SetDefaultInput()
     {
+        m_strAccount = string.Empty;
+        m_strPassword = string.Empty;
+        m_strInvite = string.Empty;
+        isCorrectNumber = false;
         GetGameObject(m_strInputAccount).GetComponent<InputField>().text = string.Empty;
         GetGameObject(m_strInputPsw).GetComponent<InputField>().text = string.Empty;
         GetGameObject(m_strInputInvite).GetComponent<InputField>().text = string.Empty;

@@ -52,6 +52,7 @@ public class AccountTests
             app.Start().Do("click BottomTab_My", "click UIMy_Login", "click UILogin_Btn_Enroll", "click UIEnroll_Check",
                 "type UIEnroll_Input_Phone 13912345678", "type UIEnroll_Input_Psw pw", "type UIEnroll_Input_Phone 12912345678");
             Assert.Contains("您输入的手机号码有误", app.Shows("click UIEnroll_Button"));
+            Assert.Contains("请输入手机号", app.Shows("type UIEnroll_Input_Phone", "click UIEnroll_Button"));
             Assert.False(app.Requested("event=add"));
         }
     }
