@@ -160,6 +160,10 @@ public class ScrollGradePicker : MonoBehaviour,IEndDragHandler{
 			break;
 		}
 		Singleton<PlayerDataModel>.Instance.Stage = m_iStage;
+		// The grade follows the picker now shown; one never scrolled gives middle_2, which the
+		// grade popup's submit maps to that stage's middle row.
+		int iGrade = m_goGrade[m_iStage - 1].GetComponent<ScrollGradePicker>().m_gradeType;
+		Singleton<PlayerDataModel>.Instance.Grade = iGrade != 0 ? iGrade : (int)GradeType._middle_2;
 	}
 	void SetPrimaryEnd(){
 		switch(m_gradeType){			

@@ -84,6 +84,7 @@ public class QuizTests
     [InlineData(new[] { "drag PopupG_Stage 0.9" }, "StageID=1&GradeID=3", 3)]
     [InlineData(new[] { "drag PopupG_Stage 0.5" }, "StageID=2&GradeID=8", 8)]
     [InlineData(new[] { "drag PopupG_Stage 0.1", "drag PopupG_High 0.9" }, "StageID=3&GradeID=10", 10)]
+    [InlineData(new[] { "drag PopupG_Middle 0.1", "drag PopupG_Stage 0.9" }, "StageID=1&GradeID=3", 3)]
     public void GradePopupSendsStageAndGrade(string[] drags, string sent, int kept)
     {
         using (App app = new App())
