@@ -30,6 +30,7 @@ public class UIGaming : UIBaseMgr
     private int m_iTotal = 0;
     private int m_iRight = 0;
     private int m_iWrong = 0;
+    private bool m_isAnswered = false;
 
     private GridLayoutGroup m_glgGrid;
     private QuestionShow m_qsQuestion;
@@ -117,7 +118,9 @@ public class UIGaming : UIBaseMgr
 
     void SetQuestionInfo(int iCurrent)
     {
-        if(iCurrent == this.m_iNum)
+        m_isAnswered = false;
+        // The round ends after the requested count, or sooner when the server sent fewer questions.
+        if(iCurrent == this.m_iNum || iCurrent == m_listQuestion.Count)
         {
             EndGame(m_iGameID, m_iDuration);
             return;
@@ -291,6 +294,13 @@ public class UIGaming : UIBaseMgr
 
     public void ReceiveMsg(int index)
     {
+        // One answer a question: taps before the next question shows are ignored.
+        if (m_isAnswered)
+        {
+            return;
+        }
+        m_isAnswered = true;
+
         for(int i = 0;i < m_listAnswerItems.Count;i++)
         {
             if(i == index)

@@ -80,6 +80,20 @@ public class QuizTests
         }
     }
 
+    [Fact]
+    public void ASecondTapBeforeTheNextQuestionIsNotCounted()
+    {
+        using (App app = new App())
+        {
+            Player(app, 8, true);
+            app.Start().Do("click GameItem_Btn_Play#1", "click UIGameStart_Play", "click UIGamingAnswerItem(Clone)#1",
+                "click UIGamingAnswerItem(Clone)#2", "wait 3");
+            Assert.Equal("当前闯关进度 2/5", Text("UIGaming_Process"));
+            app.Do("click UIGaming_Close");
+            Assert.True(app.Requested("QuestionTotal=1&"));
+        }
+    }
+
     [Theory]
     [InlineData(new[] { "drag PopupG_Stage 0.9" }, "StageID=1&GradeID=3", 3)]
     [InlineData(new[] { "drag PopupG_Stage 0.5" }, "StageID=2&GradeID=8", 8)]
