@@ -537,9 +537,9 @@ public class UIMain : UIBaseMgr
         var fromWeb = Functions.GetVersionList(info.version.Substring(1, index));
 
         bool sign = false;
-        // The first part that differs decides, so 1.0.5 against a local 1.1.0 is older. The server
-        // list must have at least as many parts as the local one.
-        for (int i = 0; i < localVersion.Count; i++)
+        // The first part that differs decides, so 1.0.5 against a local 1.1.0 is older. Parts past
+        // the shorter list are not compared, so 1.1 against 1.1.0 is not newer.
+        for (int i = 0; i < localVersion.Count && i < fromWeb.Count; i++)
         {
             if (fromWeb[i] != localVersion[i])
             {

@@ -266,7 +266,7 @@ public class UIMy : UIBaseMgr
         var fromWeb = Functions.GetVersionList(info.version.Substring(1, index));
 
         bool sign = false;
-        for (int i = 0; i < localVersion.Count; i++)
+        for (int i = 0; i < localVersion.Count && i < fromWeb.Count; i++)
         {
             if (fromWeb[i] != localVersion[i])
             {

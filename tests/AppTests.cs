@@ -54,6 +54,7 @@ public class AppTests
     [InlineData("1.1.0", false)]
     [InlineData("2.0.0", true)]
     [InlineData("1.1.1", true)]
+    [InlineData("1.1", false)]
     public void ForceUpdateAsksOnlyForANewerVersion(string server, bool asked)
     {
         using (App app = new App())
@@ -61,6 +62,7 @@ public class AppTests
             app.Server.Seed.Version = server;
             string screen = app.Start().Shows("click BottomTab_My");
             Assert.Equal(asked, screen.Contains("UIFU_Ver"));
+            Assert.False(app.Logged("Exception"));
             if (asked) Assert.DoesNotContain("UIForceUpdate", app.Shows("click UIFU_BG"));
         }
     }
