@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 public class ScrollPage : MonoBehaviour, IBeginDragHandler, IEndDragHandler
 {
 		public GameObject m_parent;
-		private  static ScrollRect m_scrollRect;
+		private ScrollRect m_scrollRect;
 		private void Start()
 		{
 			m_scrollRect = GetComponent<ScrollRect>();

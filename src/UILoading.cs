@@ -14,6 +14,9 @@ public class UILoading : UIBaseMgr
     void OnEnable()
     {
         m_isShow = true;
+        // Each showing waits for the orientation it was shown for: landscape from 0, portrait
+        // otherwise.
+        m_isLandscape = m_iFrom != 0;
     }
 
     void OnDisable()

@@ -38,6 +38,7 @@ public class UIWebView : UIBaseMgr
         switch (m_iMode)
         {
             case 1:
+            case 2:
                 UIManager.m_instance.EndGame();
                 break;
             default:
