@@ -262,6 +262,7 @@ public class HttpSession : MonoBehaviour
         {
             execute(www.downloadHandler.text, arg);
         }        
+        www.Dispose();
     }
 
     IEnumerator OnGet(string url, DelegateResult execute, object arg = null)
@@ -280,6 +281,7 @@ public class HttpSession : MonoBehaviour
                 execute(request.downloadHandler.text, arg);
             }
         }
+        request.Dispose();
     }
 
 }

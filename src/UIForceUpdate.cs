@@ -71,8 +71,8 @@ public class UIForceUpdate : UIBaseMgr
     {
         UnityWebRequest request = UnityWebRequest.Get(url);
         request.SendWebRequest();
-        // Checked straight after sending, before any frame passes, so an error found later is not
-        // caught here.
+        // Checked straight after sending, before any frame passes; an error found later is caught
+        // once the request is done.
         if (request.result == UnityWebRequest.Result.ConnectionError || request.result == UnityWebRequest.Result.ProtocolError)
         {
             Debug.Log("Net Error：" + request.result);
@@ -85,7 +85,7 @@ public class UIForceUpdate : UIBaseMgr
             // Polls once per frame, updating the slider until the request completes.
             yield return 0;
         }
-        if (request.isDone)
+        if (request.result == UnityWebRequest.Result.Success)
         {
             SetSlider(1f);
             GetGameObject(m_strSlider).SetActive(false);
@@ -96,5 +96,6 @@ public class UIForceUpdate : UIBaseMgr
             Application.OpenURL(url);
             yield return 0;
         }
+        request.Dispose();
     }
 }

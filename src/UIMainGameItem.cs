@@ -92,5 +92,6 @@ public class UIMainGameItem : UIBaseMgr {
             Sprite sprite = Sprite.Create(t2, new Rect(0, 0, t2.width, t2.height), new Vector2(0,0));
             m_imgIcon.sprite = sprite;
         }
+        wr.Dispose();
     }
 }

@@ -45,7 +45,7 @@ namespace UnityEngine.Networking
 
     public sealed class UnityWebRequestAsyncOperation : AsyncOperation { }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
 
@@ -93,6 +93,9 @@ namespace UnityEngine.Networking
             });
             return m_operation;
         }
+
+        /// <summary>Lets go of the download handler, as Unity does; no native buffer is held here.</summary>
+        public void Dispose() { downloadHandler = null; }
     }
 
     /// <summary>The requests in flight; their answers are handed back on the loop.</summary>
