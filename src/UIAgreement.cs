@@ -71,15 +71,17 @@ public class UIAgreement : UIBaseMgr
     {
         await webViewPrefab.WaitUntilInitialized();
         webViewPrefab.WebView.LoadUrl(m_strUrl);
-        // A new handler is added on every call, so after several opens the Finished event runs
-        // once per handler.
-        webViewPrefab.WebView.LoadProgressChanged += (sender, eventArgs) =>
+        // Taken off before it is added, so after several opens the handler still runs once.
+        webViewPrefab.WebView.LoadProgressChanged -= OnLoadProgressChanged;
+        webViewPrefab.WebView.LoadProgressChanged += OnLoadProgressChanged;
+    }
+
+    private void OnLoadProgressChanged(object sender, ProgressChangedEventArgs eventArgs)
+    {
+        if (eventArgs.Type == ProgressChangeType.Finished)
         {
-            if (eventArgs.Type == ProgressChangeType.Finished)
-            {
-                GetGameObject(m_webView).SetActive(true);
-            }
-        };
+            GetGameObject(m_webView).SetActive(true);
+        }
     }
 
     private void ClickClose(GameObject go)

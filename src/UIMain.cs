@@ -78,9 +78,9 @@ public class UIMain : UIBaseMgr
 
     void OnEnable()
     {
-        // Start already calls PageBegin, and OnEnable runs before Start on the first activation,
-        // so this only fires while the first game list has not yet arrived.
-        if (m_isFirst)
+        // Start already calls PageBegin, and OnEnable runs before Start on the first activation;
+        // Start fills m_listTop, so this fires on every later activation.
+        if (m_listTop.Count > 0)
         {
             Analytics.PageBegin("UIMain");
         }
