@@ -177,7 +177,7 @@ public class HttpSession : MonoBehaviour
     public void PayVIP(int userid, int systemid, DelegateResult execute, object arg)
     {
         string id = "&UserID=" + userid.ToString();
-        string sys = "&SystemsID=" + systemid.ToString(); ;
+        string sys = "&SystemsID=" + systemid.ToString();
         string url = HttpServerURL.HttpURL+"api.php?do=product"+id;
         StartCoroutine(OnGet(url, execute, arg));
     }
@@ -192,10 +192,10 @@ public class HttpSession : MonoBehaviour
     //阿里支付
     public void SendAliPay(int productid,int systemid,double pricenum,int userid, DelegateResult execute, object arg)
     {
-        string product = "&Product_ID=" + productid.ToString(); ;
-        string sys = "&SystemsID=" + systemid.ToString(); ;
-        string pri = "&Price=" + pricenum.ToString(); ;
-        string user = "&UserID=" + userid.ToString(); ;
+        string product = "&Product_ID=" + productid.ToString();
+        string sys = "&SystemsID=" + systemid.ToString();
+        string pri = "&Price=" + pricenum.ToString();
+        string user = "&UserID=" + userid.ToString();
         string url = HttpServerURL.HttpURL + "index.php?do=ali_pay" + product + sys + pri + user;
         Debug.Log("SendAliPay: " + url);
         StartCoroutine(OnGet(url, execute, arg));
@@ -203,9 +203,9 @@ public class HttpSession : MonoBehaviour
     //微信支付
     public void SendWechatPay(int productid, int systemid, double pricenum, int userid, DelegateResult execute, object arg)
     {
-        string product = "&Product_ID=" + productid.ToString(); ;
-        string sys = "&SystemsID=" + systemid.ToString(); ;
-        string pri = "&Price=" + pricenum.ToString(); ;
+        string product = "&Product_ID=" + productid.ToString();
+        string sys = "&SystemsID=" + systemid.ToString();
+        string pri = "&Price=" + pricenum.ToString();
         string user = "&UserID=" + userid.ToString();
         string url = HttpServerURL.HttpURL + "index.php?do=wxpay_pay" + product + sys + pri + user;
         Debug.Log(url);

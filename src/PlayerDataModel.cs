@@ -82,10 +82,7 @@ public class PlayerDataModel : Singleton<PlayerDataModel>
     { 
         if (OnEndEventChange != null)
         {
-            if (OnEndEventChange != null)
-            {
-                OnEndEventChange();
-            }
+            OnEndEventChange();
         }
     }
 

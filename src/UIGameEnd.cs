@@ -34,7 +34,7 @@ public class UIGameEnd : UIBaseMgr
         string strTempTwo = string.Format("本轮共计{0}关，你的闯关率低于60%，失败了哦", num);
         SetLabelText(m_textRate, strTempTwo);
         // The fail panel shows below 60, matching the fail sound below.
-        GetGameObject(m_objFail).SetActive((rate < 60));
+        GetGameObject(m_objFail).SetActive(rate < 60);
 
         if (rate >= 60)
         {

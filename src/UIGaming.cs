@@ -326,14 +326,12 @@ public class UIGaming : UIBaseMgr
         {
             m_iTotal++;
             m_iRight++;
-            m_iWrong = m_iWrong;
 
             SoundMgr.Instance.PlayAnswerCorrect();
         }
         else
         {
             m_iTotal++;
-            m_iRight = m_iRight;
             m_iWrong++;
 
             SoundMgr.Instance.PlayAnswerWrong();
