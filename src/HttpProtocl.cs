@@ -152,12 +152,10 @@ public static class HttpProtocl
 {
     public static string ConvertString<T>(T t) 
     {
-        string text=JsonConvert.SerializeObject(t);
-        return text;
+        return JsonConvert.SerializeObject(t);
     }
     public static T ConvertObject<T>(string text) 
     {
-        T obj = JsonConvert.DeserializeObject<T>(text);
-        return obj;
+        return JsonConvert.DeserializeObject<T>(text);
     }
 }

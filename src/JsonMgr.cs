@@ -103,7 +103,6 @@ public class JsonMgr : Singleton<JsonMgr>
     // 没有数据返回0；没有账号返回0；没有身份证返回1；没有答题记录返回2；其他返回4
     public int GetUserStatus()
     {
-        int iResult = 0;
         if (UserHasData())
         {
             if (m_urInfo.m_iUser == 0)
@@ -120,7 +119,7 @@ public class JsonMgr : Singleton<JsonMgr>
             }
             return 4;
         }
-        return iResult;
+        return 0;
     }
     // 获取玩家真实姓名
     public string QueryRealName()

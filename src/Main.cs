@@ -16,7 +16,7 @@ public class Main : MonoBehaviour
         // thresholds.
         Define.ResolutionDesignWidth = Screen.width;
         Define.ResolutionDesignHeight = Screen.height;
-        Define.ScreenAspectRatio = (float)Screen.width / (float)Screen.height;
+        Define.ScreenAspectRatio = (float)Screen.width / Screen.height;
         Debug.Log("------Define.ScreenAspectRatio: " + Define.ScreenAspectRatio);
 
         // JSON is loaded before UIManager is added, so its Awake and the screens it builds run

@@ -12,8 +12,7 @@ public class Test : MonoBehaviour
     }
     public void CheckWX()
     {
-        bool check = true;
-        check = jo.Call<bool>("IsWechatInstalled");
+        bool check = jo.Call<bool>("IsWechatInstalled");
         ui.text = check.ToString();
     }
     public void WXPay()

@@ -95,7 +95,7 @@ public class UIAbout : UIBaseMgr
 
         foreach (var item in jo)
         {
-            string name = item.Key.ToString();
+            string name = item.Key;
             string value = item.Value.ToString();
             
             m_dicCopyRight.Add(name, value);

@@ -52,8 +52,7 @@ public class UIGameStart : UIBaseMgr
             var tex = texDl.texture;
             // Pivot at the bottom left and 1 pixel per unit; the sprite keeps the texture's full
             // size.
-            var tempSprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.zero, 1f);
-            m_imgIcon.sprite = tempSprite;
+            m_imgIcon.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.zero, 1f);
         }
     }
 

@@ -164,7 +164,7 @@ public class UIGaming : UIBaseMgr
                     string url = m_qsQuestion.m_strImg;
                     url = url.Replace("\\","");
                     m_textTitle.fontSize = fontSize;
-                    m_textTitle.transform.localPosition = new Vector3(m_vecQPos.x, m_vecQPos.y, m_vecQPos.z);
+                    m_textTitle.transform.localPosition = m_vecQPos;
 
                     m_imgIcon.enabled = false;
                     GetGameObject(m_imgLoading).SetActive(true);
@@ -217,7 +217,7 @@ public class UIGaming : UIBaseMgr
         }
 
         m_textTitle.fontSize = 30;
-        m_textTitle.transform.localPosition = new Vector3(m_vecQPos.x, m_vecQPos.y, m_vecQPos.z);
+        m_textTitle.transform.localPosition = m_vecQPos;
     }
 
     IEnumerator LoadFromWeb(string url, bool bMove)
@@ -260,7 +260,7 @@ public class UIGaming : UIBaseMgr
 
             if (bMove)
             {
-                m_textTitle.transform.localPosition = new Vector3(m_vecQPos.x, m_vecQPos.y, m_vecQPos.z);
+                m_textTitle.transform.localPosition = m_vecQPos;
                 m_imgIcon.transform.localPosition = new Vector3(78, -143, 0);
             }
             else

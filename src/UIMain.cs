@@ -326,7 +326,7 @@ public class UIMain : UIBaseMgr
         // values are turned into strings.
         foreach (var dics in Newtonsoft.Json.JsonConvert.DeserializeObject(text) as Newtonsoft.Json.Linq.JObject)
         {
-            Singleton<JsonMgr>.Instance.AddGameVersionToDic(dics.Key.ToString(), dics.Value.ToString());
+            Singleton<JsonMgr>.Instance.AddGameVersionToDic(dics.Key, dics.Value.ToString());
         }
     }
 
@@ -533,8 +533,7 @@ public class UIMain : UIBaseMgr
 
         // The first character of the server version is skipped; for "v1.2.3" the string compared
         // is "1.2.3".
-        int index = info.version.Length - 1;
-        var fromWeb = Functions.GetVersionList(info.version.Substring(1, index));
+        var fromWeb = Functions.GetVersionList(info.version.Substring(1));
 
         bool sign = false;
         // The first part that differs decides, so 1.0.5 against a local 1.1.0 is older. Parts past

@@ -45,12 +45,11 @@ public class UIMainGameItem : UIBaseMgr {
         m_textName.text = m_glInfo.Game_Name;
         m_textDesc.text = m_glInfo.Introduce;
         m_textScore.text = m_glInfo.Score;
-        string url = m_glInfo.Game_Url;
         // Backslashes are stripped, so URLs that arrive as escaped strings become usable.
-        m_strUrl = url.Replace("\\","");
+        m_strUrl = m_glInfo.Game_Url.Replace("\\","");
         List<string> list = Functions.StringToStrList(m_glInfo.labels);
         for (int i = 0; i < list.Count; i++) {
-            InitializeJobtem(list[i].ToString());
+            InitializeJobtem(list[i]);
         }
         string strUrl = m_glInfo.Game_Pic;
         strUrl = strUrl.Replace("\\","");

@@ -93,7 +93,7 @@ public class UIMy : UIBaseMgr
 
     void ScreenMatch()
     {
-        Define.ScreenAspectRatio = (float)Screen.width / (float)Screen.height;
+        Define.ScreenAspectRatio = (float)Screen.width / Screen.height;
 
         Vector3 vecTop = GetGameObject(m_strTop).transform.localPosition;
         Vector3 vecList = GetGameObject(m_strList).transform.localPosition;
@@ -262,8 +262,7 @@ public class UIMy : UIBaseMgr
 
         var localVersion = Functions.GetVersionList(Application.version);
 
-        int index = info.version.Length - 1;
-        var fromWeb = Functions.GetVersionList(info.version.Substring(1, index));
+        var fromWeb = Functions.GetVersionList(info.version.Substring(1));
 
         bool sign = false;
         for (int i = 0; i < localVersion.Count && i < fromWeb.Count; i++)
