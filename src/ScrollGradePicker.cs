@@ -49,7 +49,7 @@ public class ScrollGradePicker : MonoBehaviour,IEndDragHandler{
 		m_goGrade[1].SetActive(true);
 		m_goGrade[0].SetActive(false);
 		m_goGrade[2].SetActive(false);
-		m_iStage = 2;
+		m_iStage = (int)GradeType._middle;
 		m_gradeType = (int)GradeType._middle_2;
 		SetCenterStyle(m_children[1]);
 		SetChildStyle(m_children[2]);
@@ -62,11 +62,11 @@ public class ScrollGradePicker : MonoBehaviour,IEndDragHandler{
 		// Vertical scroll position 1 is the top. With three rows, the top fifth selects stage 1,
 		// the bottom fifth stage 3, and everything between stage 2.
 		if (value.y > 0.8) {
-			m_iStage = 1;
+			m_iStage = (int)GradeType._primary;
 		} else if (value.y < 0.2) {
-			m_iStage = 3;
+			m_iStage = (int)GradeType._high;
 		} else {
-			m_iStage = 2;
+			m_iStage = (int)GradeType._middle;
 		}
 	}
 	public void PrimaryListenerMethod(Vector2 value){

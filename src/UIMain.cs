@@ -33,7 +33,7 @@ public class UIMain : UIBaseMgr
     List<string> m_listOther = new List<string>();
 
     /// <summary>
-    /// Category shown first; GetTabInfo also requests 227, so the two values must stay in step.
+    /// Category shown first; GetTabInfo requests it at start.
     /// </summary>
     int m_iCurrentCate = 227;
     int m_iPage = 1;
@@ -162,7 +162,7 @@ public class UIMain : UIBaseMgr
     /// </summary>
     void OnLogResult(string text, object args) {
         Debug.Log(text);
-        Analytics.StartWithAppKeyAndChannelId("YOUR_UMENG_APP_KEY", "umeng");
+        Analytics.StartWithAppKeyAndChannelId(Define.UmengAppKey, "umeng");
         //Debug.isDebugBuild 如果工程是debug模式的,日志就是打开的,想关闭就再打一个包,选择release版本;如果选择release版本apk就是关闭的
         Analytics.SetLogEnabled(Debug.isDebugBuild);
 
@@ -184,8 +184,8 @@ public class UIMain : UIBaseMgr
     void GetTabInfo() {
         HttpSession.GetSingleton().GetMainTopTab(OnTopTabResult, Time.realtimeSinceStartup);
         HttpSession.GetSingleton().GetMainOtherTab(OnOtherTabResult, Time.realtimeSinceStartup);
-        // The first list is requested straight away with the default category 227.
-        HttpSession.GetSingleton().GetMainGameList(227, OnGameListResult, Time.realtimeSinceStartup);
+        // The first list is requested straight away with the default category.
+        HttpSession.GetSingleton().GetMainGameList(m_iCurrentCate, OnGameListResult, Time.realtimeSinceStartup);
     }
 
     void OnTopTabResult(string text, object args) {

@@ -29,14 +29,14 @@ public class UIPopupGrade : UIWindowBase
 
         // Grade 8 is remapped for stage 1 (to 3) and stage 3 (to 11); any other stage sends 8 as
         // it is. The change is written into the shared model before the request is sent.
-        if (Singleton<PlayerDataModel>.Instance.Grade == 8) {
-            if (iStage == 1)
+        if (Singleton<PlayerDataModel>.Instance.Grade == (int)GradeType._middle_2) {
+            if (iStage == (int)GradeType._primary)
             {
-                Singleton<PlayerDataModel>.Instance.Grade = 3;
+                Singleton<PlayerDataModel>.Instance.Grade = (int)GradeType._primary_3;
             }
-            else if (iStage == 3)
+            else if (iStage == (int)GradeType._high)
             {
-                Singleton<PlayerDataModel>.Instance.Grade = 11;
+                Singleton<PlayerDataModel>.Instance.Grade = (int)GradeType._high_2;
             }
         }
 
