@@ -72,10 +72,10 @@ public class HttpSession : MonoBehaviour
     //实名认证
     public void RealName(int userid, string name , string id,DelegateResult execute,object arg)
     {
-        string realid = "&UserID=" + userid.ToString();
+        string uid = "&UserID=" + userid.ToString();
         string cardid= "&CardID=" + id;
         string cardname = "&CardName=" + name;
-        string url = HttpServerURL.HttpURL + "api.php?do=userinfo&event=card" + realid + cardid + cardname;
+        string url = HttpServerURL.HttpURL + "api.php?do=userinfo&event=card" + uid + cardid + cardname;
         StartCoroutine(OnGet(url, execute, arg));
     }
 
@@ -129,8 +129,8 @@ public class HttpSession : MonoBehaviour
         string id = "&GameID=" + game.ToString();
         string uid = "&UserID=" + userid.ToString();
         string dur= "&Duration=" + duration.ToString();
-        string hour = "&StartTime=" + start.ToString();
-        string url = HttpServerURL.HttpURL + "api.php?do=game&event=endgame" + id + uid+dur+hour;
+        string starttime = "&StartTime=" + start.ToString();
+        string url = HttpServerURL.HttpURL + "api.php?do=game&event=endgame" + id + uid+dur+starttime;
         StartCoroutine(OnGet(url, execute, arg));
     }
     //开始本地游戏
@@ -147,12 +147,12 @@ public class HttpSession : MonoBehaviour
     {
         string id = "&GameID=" + game.ToString();
         string uid = "&UserID=" + userid.ToString();
-        string hour = "&StartTime=" + start.ToString();
+        string starttime = "&StartTime=" + start.ToString();
         string dur = "&Duration=" + duration.ToString();
         string total = "&QuestionTotal=" + all.ToString();
         string righttotal = "&RightNum=" + right.ToString();
         string wrongtotal = "&ErrorNum=" + wrong.ToString();
-        string url = HttpServerURL.HttpURL + "api.php?do=game&event=end_swwz" + id + uid+hour+dur+total+righttotal+wrongtotal;
+        string url = HttpServerURL.HttpURL + "api.php?do=game&event=end_swwz" + id + uid+starttime+dur+total+righttotal+wrongtotal;
         Debug.Log(url);
         StartCoroutine(OnGet(url, execute, arg));
     }

@@ -21,7 +21,7 @@ public class UIAgreement : UIBaseMgr
     void Start()
     {
         // Set before the first load so that later OnEnable calls refresh the title and page for
-        // whatever GetUrl last stored.
+        // whatever SetUrl last stored.
         m_isInited = true;
 
         webViewPrefab = GetGameObject(m_webView).GetComponent<CanvasWebViewPrefab>();
@@ -55,7 +55,7 @@ public class UIAgreement : UIBaseMgr
     /// Must be called before the object is enabled; type 1 shows the user agreement title and any
     /// other value shows the privacy title.
     /// </summary>
-    public void GetUrl(string url, int type)
+    public void SetUrl(string url, int type)
     {
         m_strUrl = url;
         m_iType = type;

@@ -234,11 +234,11 @@ public class UIBaseMgr : MonoBehaviour
     {
         if (childMembers.ContainsKey(strName))
         {
-            Text l_label = childMembers[strName].GetComponent<Text>();
+            Text label = childMembers[strName].GetComponent<Text>();
             // Objects without a Text component are skipped without error.
-            if (l_label)
+            if (label)
             {
-                l_label.text = strText;
+                label.text = strText;
             }
         }
     }
@@ -250,10 +250,10 @@ public class UIBaseMgr : MonoBehaviour
     public void SetLabelText(GameObject goTarget, string strText)
     {
         // No null check here: a null target throws before the component lookup.
-        Text l_label = goTarget.GetComponent<Text>();
-        if (l_label)
+        Text label = goTarget.GetComponent<Text>();
+        if (label)
         {
-            l_label.text = strText;
+            label.text = strText;
         }
     }
 
@@ -261,10 +261,10 @@ public class UIBaseMgr : MonoBehaviour
     {
         if (childMembers.ContainsKey(strName))
         {
-            Text l_label = childMembers[strName].GetComponent<Text>();
-            if (l_label)
+            Text label = childMembers[strName].GetComponent<Text>();
+            if (label)
             {
-                l_label.color = color;
+                label.color = color;
             }
         }
     }
@@ -273,10 +273,10 @@ public class UIBaseMgr : MonoBehaviour
     {
         if (childMembers.ContainsKey(strName))
         {
-            Slider silder = childMembers[strName].GetComponent<Slider>();
-            if (silder)
+            Slider slider = childMembers[strName].GetComponent<Slider>();
+            if (slider)
             {
-                silder.value = Value;
+                slider.value = Value;
             }
         }
     }
@@ -305,9 +305,9 @@ public class UIBaseMgr : MonoBehaviour
     /// </summary>
     /// <param name="strName"></param>
     /// <param name="bEnable"></param>
-    public void SetButtonDisabled(string strName, bool bEnable)
+    public void SetButtonEnabled(string strName, bool bEnable)
     {
-        // The bool is applied as-is: passing true enables the button, despite the method name.
+        // true enables the button, false disables it.
         if (childMembers.ContainsKey(strName))
         {
             Image img = childMembers[strName].GetComponent<Image>();

@@ -239,9 +239,9 @@ public class UIEnroll : UIBaseMgr
         Umeng.Analytics.Event("event_login", eventAttributes);
 
         // Calls JLRegister on the current Android activity, so this only works on Android builds.
-        AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        Debug.Log("UIEnroll------ js " + UnityPlayer);
-        AndroidJavaObject jo = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        Debug.Log("UIEnroll------ js " + jc);
+        AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
         Debug.Log("UIEnroll------ jo " + jo);
         jo.Call("JLRegister");
     }

@@ -101,18 +101,18 @@ public class UIGameStart : UIBaseMgr
     {
         Debug.Log(text);
 
-        var scQuke = HttpProtocl.ConvertObject<SCQuestionList>(text);
-        if(scQuke.result == "suc")
+        var scQuestionList = HttpProtocl.ConvertObject<SCQuestionList>(text);
+        if(scQuestionList.result == "suc")
         {
             // An empty list leaves the dialog open and keeps the old questions.
-            if(scQuke.SubjectList.Length > 0)
+            if(scQuestionList.SubjectList.Length > 0)
             {
                 // The list is cleared only once new questions arrive, so a failed request leaves
                 // the previous set intact.
                 Singleton<JsonMgr>.Instance.ClearQuestionList();
-                for (int i=0; i < scQuke.SubjectList.Length; i++)
+                for (int i=0; i < scQuestionList.SubjectList.Length; i++)
                 {
-                    Singleton<JsonMgr>.Instance.AddQuestionToList(scQuke.SubjectList[i]);
+                    Singleton<JsonMgr>.Instance.AddQuestionToList(scQuestionList.SubjectList[i]);
                 }
 
                 Hide();

@@ -273,10 +273,10 @@ public class UIGaming : UIBaseMgr
 
     void InitializeAnswerItem(int index, string content)
     {
-        UIGamingAnswerItem sb = Instantiate(Resources.Load<GameObject>("Prefabs/Game/UIGamingAnswerItem"), GetGameObject(m_grid).transform).AddComponent<UIGamingAnswerItem>();
-        sb.SetInfo(index, content, this.gameObject);
-        sb.HideCheckMark();
-        m_listAnswerItems.Add(sb);
+        UIGamingAnswerItem item = Instantiate(Resources.Load<GameObject>("Prefabs/Game/UIGamingAnswerItem"), GetGameObject(m_grid).transform).AddComponent<UIGamingAnswerItem>();
+        item.SetInfo(index, content, this.gameObject);
+        item.HideCheckMark();
+        m_listAnswerItems.Add(item);
     }
 
     void ClearItems()
@@ -320,9 +320,9 @@ public class UIGaming : UIBaseMgr
     {
         yield return new WaitForSeconds(0.5f);
 
-        int iAnwser = index + 1;
+        int iAnswer = index + 1;
         
-        if(m_qsQuestion.m_iAnswer == iAnwser)
+        if(m_qsQuestion.m_iAnswer == iAnswer)
         {
             m_iTotal++;
             m_iRight++;

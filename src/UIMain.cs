@@ -324,9 +324,9 @@ public class UIMain : UIBaseMgr
 
         // Every top-level key/value pair in the response is stored as a version entry, and the
         // values are turned into strings.
-        foreach (var dics in Newtonsoft.Json.JsonConvert.DeserializeObject(text) as Newtonsoft.Json.Linq.JObject)
+        foreach (var pair in Newtonsoft.Json.JsonConvert.DeserializeObject(text) as Newtonsoft.Json.Linq.JObject)
         {
-            Singleton<JsonMgr>.Instance.AddGameVersionToDic(dics.Key, dics.Value.ToString());
+            Singleton<JsonMgr>.Instance.AddGameVersionToDic(pair.Key, pair.Value.ToString());
         }
     }
 

@@ -49,21 +49,21 @@ public class UIMainGameItem : UIBaseMgr {
         m_strUrl = m_glInfo.Game_Url.Replace("\\","");
         List<string> list = Functions.StringToStrList(m_glInfo.labels);
         for (int i = 0; i < list.Count; i++) {
-            InitializeJobtem(list[i]);
+            InitializeJobItem(list[i]);
         }
         string strUrl = m_glInfo.Game_Pic;
         strUrl = strUrl.Replace("\\","");
         StartCoroutine(LoadFromWeb(strUrl));
     }
 
-    public void InitializeJobtem(string label) {
-        GameObject PrefabJob = Resources.Load<GameObject>("Prefabs/App/JobItem");
-        GameObject A = Instantiate(PrefabJob, m_transGrid);
-        A.GetComponentInChildren<Text>().text = label;
+    public void InitializeJobItem(string label) {
+        GameObject prefabJob = Resources.Load<GameObject>("Prefabs/App/JobItem");
+        GameObject goJob = Instantiate(prefabJob, m_transGrid);
+        goJob.GetComponentInChildren<Text>().text = label;
         // Chip width is 20 per character plus 20 padding: for example a 4-character label gives
         // 100.
         int widSize = label.Length * 20 + 20;
-        A.GetComponent<RectTransform>().sizeDelta = new Vector2(widSize, 30);
+        goJob.GetComponent<RectTransform>().sizeDelta = new Vector2(widSize, 30);
     }
     
     public void ClickPlay(GameObject go) {
@@ -86,9 +86,9 @@ public class UIMainGameItem : UIBaseMgr {
         // On failure the placeholder sprite stays and nothing is logged.
         if (wr.result == UnityWebRequest.Result.Success)
         {
-            Texture2D t2 = texDl.texture;
+            Texture2D tex = texDl.texture;
             // Uses the whole texture with the pivot at the bottom-left corner.
-            Sprite sprite = Sprite.Create(t2, new Rect(0, 0, t2.width, t2.height), new Vector2(0,0));
+            Sprite sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0,0));
             m_imgIcon.sprite = sprite;
         }
         wr.Dispose();

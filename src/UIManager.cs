@@ -445,7 +445,7 @@ public class UIManager : UIBaseMgr
 
     public void ShowAgreement(string url, int type)
     {
-        GetGameObject("UIAgreement").GetComponent<UIAgreement>().GetUrl(url, type);
+        GetGameObject("UIAgreement").GetComponent<UIAgreement>().SetUrl(url, type);
         GetGameObject("UIAgreement").SetActive(true);
     }
 

@@ -193,8 +193,8 @@ public class UIMy : UIBaseMgr
 
             UIManager.m_instance.ShowPageFromMy("UIRealNameSucceed");
 
-            GameObject goclone = GetGameObject("UIRealNameSucceed");
-            goclone.GetComponent<UIRealNameSucceed>().SetSucceedInfo(strName, strID, "UIMy");
+            GameObject goSucceed = GetGameObject("UIRealNameSucceed");
+            goSucceed.GetComponent<UIRealNameSucceed>().SetSucceedInfo(strName, strID, "UIMy");
         }
         else
         {

@@ -171,7 +171,7 @@ public class UIPopupPay : UIBaseMgr
     void ClickPay(GameObject go)
     {
         Debug.Log("m_iTimeWay:" + m_iTimeWay + "   m_iPayWay:" + m_iPayWay);
-        int iCount = 1;
+        int iSystemID = 1;
         m_iIndex = 0;
         if (m_iTimeWay == 3)
         {
@@ -179,15 +179,15 @@ public class UIPopupPay : UIBaseMgr
         }
         if (m_iPayWay == 1)
         {
-            int userid = m_listPay[m_iIndex].Product_ID;
-            double iPrice = m_listPay[m_iIndex].And_Price;
-            HttpSession.GetSingleton().SendAliPay(userid, iCount, iPrice, PlayerPrefsManager.UserID, OnAliPayResult, Time.realtimeSinceStartup);
+            int productid = m_listPay[m_iIndex].Product_ID;
+            double price = m_listPay[m_iIndex].And_Price;
+            HttpSession.GetSingleton().SendAliPay(productid, iSystemID, price, PlayerPrefsManager.UserID, OnAliPayResult, Time.realtimeSinceStartup);
         }
         else
         {
-            int userid = m_listPay[m_iIndex].Product_ID;
-            double iPrice = m_listPay[m_iIndex].And_Price;
-            HttpSession.GetSingleton().SendWechatPay(userid, iCount, iPrice, PlayerPrefsManager.UserID, OnWechatResult, Time.realtimeSinceStartup);
+            int productid = m_listPay[m_iIndex].Product_ID;
+            double price = m_listPay[m_iIndex].And_Price;
+            HttpSession.GetSingleton().SendWechatPay(productid, iSystemID, price, PlayerPrefsManager.UserID, OnWechatResult, Time.realtimeSinceStartup);
         }
     }
 
@@ -195,10 +195,10 @@ public class UIPopupPay : UIBaseMgr
     {
         Debug.Log(text);
         string strMsg = Functions.GetHtmlDecode(text);
-        ShowALiPay(strMsg);
+        ShowAliPay(strMsg);
     }
 
-    void ShowALiPay(string orderInfo)
+    void ShowAliPay(string orderInfo)
     {
         Debug.Log("服务器返回 >>>> " + orderInfo);
         AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");

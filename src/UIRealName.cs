@@ -27,8 +27,8 @@ public class UIRealName : UIBaseMgr
         InputField input = GetGameObject(inputName).GetComponent<InputField>();
         input.onEndEdit.AddListener((a) => { InputEndEdit(input.text); });
 
-        InputField inputPsw = GetGameObject(inputID).GetComponent<InputField>();
-        inputPsw.onEndEdit.AddListener((a) => { IDEndEdit(inputPsw.text); });
+        InputField inputCard = GetGameObject(inputID).GetComponent<InputField>();
+        inputCard.onEndEdit.AddListener((a) => { IDEndEdit(inputCard.text); });
     }
 
     void InputEndEdit(string strContent)

@@ -5,7 +5,7 @@ public class UIResetPsw : UIBaseMgr
 {
     private const string m_strBtnBack = "UIResetPsw_Btn_Back";
     private const string m_strBtnSubmit = "UIResetPsw_Button";
-    private const string m_strBtnContract = "UIResetPsw_Btn_Contact";
+    private const string m_strBtnContact = "UIResetPsw_Btn_Contact";
     private const string m_strInputAccount = "UIResetPsw_Input_Phone";
     private const string m_strInputPsw = "UIResetPsw_Input_Psw";
     private const string m_strInputAgain = "UIResetPsw_Input_Again";
@@ -20,12 +20,12 @@ public class UIResetPsw : UIBaseMgr
     {
         RegisterClickEvent(GetGameObject(m_strBtnBack), ClickBack);
         RegisterClickEvent(GetGameObject(m_strBtnSubmit), ClickSubmit);
-        RegisterClickEvent(GetGameObject(m_strBtnContract), ClickContract);
+        RegisterClickEvent(GetGameObject(m_strBtnContact), ClickContact);
 
         SetInputEvent(m_strInputAccount, m_strInputPsw, m_strInputAgain);
     }
 
-    void SetInputEvent(string inputName, string strPsw, string strInvite)
+    void SetInputEvent(string inputName, string strPsw, string strAgain)
     {
         InputField input = GetGameObject(inputName).GetComponent<InputField>();
         input.onEndEdit.AddListener((a) => { InputEndEdit(input.text); });
@@ -33,8 +33,8 @@ public class UIResetPsw : UIBaseMgr
         InputField inputPsw = GetGameObject(strPsw).GetComponent<InputField>();
         inputPsw.onEndEdit.AddListener((a) => { PasswordEndEdit(inputPsw.text); });
 
-        InputField inputInvite = GetGameObject(strInvite).GetComponent<InputField>();
-        inputInvite.onEndEdit.AddListener((a) => { NewPswEndEdit(inputInvite.text); });
+        InputField inputAgain = GetGameObject(strAgain).GetComponent<InputField>();
+        inputAgain.onEndEdit.AddListener((a) => { NewPswEndEdit(inputAgain.text); });
     }
 
     void InputEndEdit(string strContent)
@@ -76,7 +76,7 @@ public class UIResetPsw : UIBaseMgr
         UIManager.m_instance.HideResetPsw();
     }
 
-    void ClickContract(GameObject go)
+    void ClickContact(GameObject go)
     {
     }
 
