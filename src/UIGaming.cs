@@ -161,8 +161,7 @@ public class UIGaming : UIBaseMgr
                         }
                     }
 
-                    string url = m_qsQuestion.m_strImg;
-                    url = url.Replace("\\","");
+                    string url = m_qsQuestion.m_strImg.Replace("\\","");
                     m_textTitle.fontSize = fontSize;
                     m_textTitle.transform.localPosition = m_vecQPos;
 

@@ -51,8 +51,7 @@ public class UIMainGameItem : UIBaseMgr {
         for (int i = 0; i < list.Count; i++) {
             InitializeJobItem(list[i]);
         }
-        string strUrl = m_glInfo.Game_Pic;
-        strUrl = strUrl.Replace("\\","");
+        string strUrl = m_glInfo.Game_Pic.Replace("\\","");
         StartCoroutine(LoadFromWeb(strUrl));
     }
 

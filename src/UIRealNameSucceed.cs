@@ -42,8 +42,7 @@ public class UIRealNameSucceed : UIBaseMgr
     {
         m_strFrom = from;
         SetLabelText(m_strTextName, name);
-        string strID = id;
-        strID = strID.Remove(strID.Length - 6, 6);
+        string strID = id.Remove(id.Length - 6, 6);
         strID += "******";
         SetLabelText(m_strTextID, strID);
     }
