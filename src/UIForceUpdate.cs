@@ -76,6 +76,7 @@ public class UIForceUpdate : UIBaseMgr
         if (request.result == UnityWebRequest.Result.ConnectionError || request.result == UnityWebRequest.Result.ProtocolError)
         {
             Debug.Log("Net Error：" + request.result);
+            request.Dispose();
             yield break;
         }
         while (!request.isDone)
@@ -85,7 +86,10 @@ public class UIForceUpdate : UIBaseMgr
             // Polls once per frame, updating the slider until the request completes.
             yield return 0;
         }
-        if (request.result == UnityWebRequest.Result.Success)
+        // Disposed before Hide, which stops this coroutine.
+        UnityWebRequest.Result result = request.result;
+        request.Dispose();
+        if (result == UnityWebRequest.Result.Success)
         {
             SetSlider(1f);
             GetGameObject(m_strSlider).SetActive(false);
@@ -96,6 +100,5 @@ public class UIForceUpdate : UIBaseMgr
             Application.OpenURL(url);
             yield return 0;
         }
-        request.Dispose();
     }
 }
