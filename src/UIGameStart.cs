@@ -54,6 +54,7 @@ public class UIGameStart : UIBaseMgr
             // size.
             m_imgIcon.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.zero, 1f);
         }
+        wr.Dispose();
     }
 
     public void EnterGame(int game)

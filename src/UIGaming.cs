@@ -268,6 +268,7 @@ public class UIGaming : UIBaseMgr
                 m_imgIcon.transform.localPosition = new Vector3(22, -143, 0);
             }
         }
+        wr.Dispose();
     }
 
     void InitializeAnswerItem(int index, string content)
